@@ -1,0 +1,18 @@
+namespace KactusDiscovery
+{
+    using System.ServiceModel;
+
+    // Opens a session channel of contract T to the application server at net.tcp://valueA:valueB/
+    // (valueA the host name, valueB the port).
+    public class ServiceWrapper<T>
+    {
+        public T Channel { get; private set; }
+
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
+                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+            Channel = factory.CreateChannel();
+        }
+    }
+}
