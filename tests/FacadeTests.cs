@@ -28,12 +28,13 @@ namespace AppServerBridge.Tests
             host.Abort();
         }
 
-        private void Login(string user)
+        private object Login(string user)
         {
             facade.Set_Appserver("localhost", port.ToString());
             object dataOut;
             string error;
             Assert.Equal(0, facade.ProgramLogin(new object[] { user, "secret" }, out dataOut, out error));
+            return dataOut;
         }
 
         private object[] Generic(object dataIn)
@@ -46,11 +47,9 @@ namespace AppServerBridge.Tests
         [Fact]
         public void LoginIsAcceptedOrRejectedWithTheServersText()
         {
-            facade.Set_Appserver("localhost", port.ToString());
+            Assert.Equal(new object[] { "ana", "secret" }, (object[])Login("ana"));
             object dataOut;
             string error;
-            Assert.Equal(0, facade.ProgramLogin(new object[] { "ana", "secret" }, out dataOut, out error));
-            Assert.Equal(new object[] { "ana", "secret" }, (object[])dataOut);
             Assert.Equal(1, facade.ProgramLogin(new object[] { "", "secret" }, out dataOut, out error));
             Assert.Equal("A user is required to log in", error);
         }
