@@ -48,8 +48,7 @@ namespace AppServerBridge
             catch (System.TimeoutException ex) 
             {
                 InicializaServer();
-			    object Aux = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (Aux==null?DBNull.Value:Aux);
+                throw new COMException(ex.GetType().FullName + Message );
             }
             catch (Exception ex) 
             {
@@ -254,13 +253,13 @@ namespace AppServerBridge
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
 		    {
@@ -461,11 +460,7 @@ namespace AppServerBridge
         catch (System.TimeoutException ex)
         {
             InicializaServer();
-            Param = (object[]) pDataIN;
-            object[] Aux;
-            int iAux = com.EjecutarSQL(Param,out Aux, out pStError);
-            pDataOUT = Aux;
-            return iAux;
+            throw new COMException(ex.GetType().FullName + "  " + Message);
         }
 		catch (Exception ex)
 		{
@@ -505,6 +500,8 @@ namespace AppServerBridge
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((System.ServiceModel.IClientChannel)com).Abort();
             com = new ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
         }
 

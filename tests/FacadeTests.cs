@@ -4,7 +4,12 @@ namespace AppServerBridge.Tests
     using System.Net;
     using System.Net.Sockets;
     using System.Runtime.InteropServices;
+    using System.Reflection;
     using System.ServiceModel;
+    using System.ServiceModel.Channels;
+    using System.ServiceModel.Description;
+    using System.ServiceModel.Dispatcher;
+    using System.Threading;
     using Xunit;
 
     // Drives AppServerComFacade as the COM client does, against the stand-in server opened in this process.
@@ -145,6 +150,63 @@ namespace AppServerBridge.Tests
             host = AppServerStandIn.Program.Open(port);
             Assert.Equal("kept", facade.AS_GetRecords("Restart", -1, out recsOut, 0, "", ref prms, ref owner));
             Assert.Equal(new object[] { "bea", null, "" }, Generic(DBNull.Value));
+        }
+
+        [Fact]
+        public void TimedOutUpdatesAndStatementsAreNotSentAgain()
+        {
+            host.Abort();
+            host = new ServiceHost(typeof(AppServerStandIn.AppServerService));
+            host.AddServiceEndpoint(typeof(ServiceReference.IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
+            SlowReplies slow = new SlowReplies();
+            host.Description.Behaviors.Add(slow);
+            host.Open();
+            Login("ana");
+            int errors;
+            object owner = "", dataOut;
+            string error;
+            ShortenTimeout();
+            Assert.Throws<COMException>(() => facade.AS_ApplyUpdates("Slow", "delta", 0, out errors, ref owner));
+            ShortenTimeout();
+            Assert.Throws<COMException>(() => facade.EjecutarSQL(new object[] { "INSERT" }, out dataOut, out error));
+            Assert.Equal(2, slow.Requests);
+        }
+
+        private void ShortenTimeout()
+        {
+            object channel = typeof(AppServerComFacade).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(facade);
+            ((IContextChannel)channel).OperationTimeout = TimeSpan.FromSeconds(1);
+        }
+
+        // Counts the requests other than logins and answers them after the client's shortened timeout.
+        private class SlowReplies : IServiceBehavior, IDispatchMessageInspector
+        {
+            public int Requests;
+
+            public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
+            {
+                bool login = request.Headers.Action.EndsWith("/ProgramLogin");
+                if (!login)
+                    Interlocked.Increment(ref Requests);
+                return login;
+            }
+
+            public void BeforeSendReply(ref Message reply, object login)
+            {
+                if (!(bool)login)
+                    Thread.Sleep(2000);
+            }
+
+            public void ApplyDispatchBehavior(ServiceDescription description, ServiceHostBase serviceHost)
+            {
+                foreach (ChannelDispatcher channelDispatcher in serviceHost.ChannelDispatchers)
+                    foreach (EndpointDispatcher endpoint in channelDispatcher.Endpoints)
+                        endpoint.DispatchRuntime.MessageInspectors.Add(this);
+            }
+
+            public void AddBindingParameters(ServiceDescription description, ServiceHostBase serviceHost, System.Collections.ObjectModel.Collection<ServiceEndpoint> endpoints, BindingParameterCollection parameters) { }
+
+            public void Validate(ServiceDescription description, ServiceHostBase serviceHost) { }
         }
 
         [Fact]
