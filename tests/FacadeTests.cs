@@ -3,8 +3,8 @@ namespace AppServerBridge.Tests
     using System;
     using System.Net;
     using System.Net.Sockets;
-    using System.Runtime.InteropServices;
     using System.Reflection;
+    using System.Runtime.InteropServices;
     using System.ServiceModel;
     using System.ServiceModel.Channels;
     using System.ServiceModel.Description;
@@ -156,11 +156,8 @@ namespace AppServerBridge.Tests
         public void TimedOutUpdatesAndStatementsAreNotSentAgain()
         {
             host.Abort();
-            host = new ServiceHost(typeof(AppServerStandIn.AppServerService));
-            host.AddServiceEndpoint(typeof(ServiceReference.IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
             SlowReplies slow = new SlowReplies();
-            host.Description.Behaviors.Add(slow);
-            host.Open();
+            host = AppServerStandIn.Program.Open(port, slow);
             Login("ana");
             int errors;
             object owner = "", dataOut;

@@ -7,6 +7,7 @@ namespace AppServerStandIn
     using System.Collections.Concurrent;
     using System.Linq;
     using System.ServiceModel;
+    using System.ServiceModel.Description;
     using System.Threading;
     using AppServerBridge.ServiceReference;
 
@@ -98,10 +99,12 @@ namespace AppServerStandIn
 
     public static class Program
     {
-        public static ServiceHost Open(int port)
+        public static ServiceHost Open(int port, params IServiceBehavior[] behaviors)
         {
             ServiceHost host = new ServiceHost(typeof(AppServerService));
             host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
+            foreach (IServiceBehavior behavior in behaviors)
+                host.Description.Behaviors.Add(behavior);
             host.Open();
             return host;
         }
