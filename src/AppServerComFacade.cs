@@ -15,15 +15,15 @@ namespace AppServerBridge
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         private string Message="El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public AppServerComFacade() {}
 	    
         private void InicializaServer() 
         {
-            Set_Appserver(g_valueA,g_valueB);
+            Set_Appserver(g_host,g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror ) == 1)
                 throw new COMException(g_Txterror);
 	    }
@@ -496,13 +496,13 @@ namespace AppServerBridge
             }
         }
 		
-        public void Set_Appserver(string valueA, string valueB) 
+        public void Set_Appserver(string host, string port) 
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             if (com != null)
                 ((System.ServiceModel.IClientChannel)com).Abort();
-            com = new ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IAppServerService>(host, port).Channel;
         }
 
         public void Dispose() 
@@ -522,7 +522,7 @@ namespace AppServerBridge
 	[Guid("BA117128-2785-47E8-8AAA-0177BC2E37D2")]
     public interface IAppServerComFacade
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();

@@ -2,16 +2,15 @@ namespace KactusDiscovery
 {
     using System.ServiceModel;
 
-    // Opens a session channel of contract T to the application server at net.tcp://valueA:valueB/
-    // (valueA the host name, valueB the port).
+    // Opens a session channel of contract T to the application server at net.tcp://host:port/.
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+                new EndpointAddress("net.tcp://" + host + ":" + port + "/"));
             Channel = factory.CreateChannel();
         }
     }
