@@ -17,7 +17,7 @@ namespace AppServerBridge
         private string g_Txterror;
         private string g_host;
         private string g_port;
-        private string Message="El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string InactivityMessage="El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public AppServerComFacade() {}
 	    
@@ -48,7 +48,7 @@ namespace AppServerBridge
             catch (System.TimeoutException ex) 
             {
                 InicializaServer();
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
             }
             catch (Exception ex) 
             {
@@ -126,7 +126,7 @@ namespace AppServerBridge
 		    } 
 		    catch (System.TimeoutException ex) 
 		    {
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
             }
 		    catch (Exception ex)
 		    {
@@ -151,7 +151,7 @@ namespace AppServerBridge
             }
 		    catch (System.TimeoutException ex) 
 		    {
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
 			} 
 		    catch (Exception ex) 
 		    {
@@ -176,7 +176,7 @@ namespace AppServerBridge
             }
 		    catch (System.TimeoutException ex) 
 		    {
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
 			} 
 		    catch (Exception ex) 
 		    {
@@ -201,7 +201,7 @@ namespace AppServerBridge
             }
 		    catch (System.TimeoutException ex) 
 		    {
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
 			} 
 		    catch ( Exception ex) 
 		    {
@@ -225,7 +225,7 @@ namespace AppServerBridge
 		    }
 		    catch (System.TimeoutException ex) 
 		    {
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
 		    }
 		    catch (Exception ex)
 		    {
@@ -292,11 +292,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
             }
 			catch (System.TimeoutException ex)
 			{
-                throw new COMException(ex.GetType().FullName + Message );
+                throw new COMException(ex.GetType().FullName + InactivityMessage );
 			}
 			catch (Exception ex)
 			{
@@ -316,11 +316,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
 			catch (System.TimeoutException ex)
 			{
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception ex)
 			{
@@ -342,11 +342,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -370,11 +370,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -396,11 +396,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -421,11 +421,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -460,7 +460,7 @@ namespace AppServerBridge
         catch (System.TimeoutException ex)
         {
             InicializaServer();
-            throw new COMException(ex.GetType().FullName + "  " + Message);
+            throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
         }
 		catch (Exception ex)
 		{
@@ -484,11 +484,11 @@ namespace AppServerBridge
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
