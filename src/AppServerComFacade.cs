@@ -387,8 +387,7 @@ namespace AppServerBridge
             try
             {
                 object[] Param = (object[]) pDataIN;
-                int res = com.GenerarRMT(Param);
-                return res;
+                return com.GenerarRMT(Param);
             }
             catch (System.ServiceModel.FaultException ex)
             {
